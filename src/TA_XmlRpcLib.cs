@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml.Serialization;
 using CalroVex.XmlRpc.Properties;
@@ -29,5 +30,32 @@ namespace CalroVex.XmlRpc
     {
         byte[] Bytes { get; set; }
         float[] Floats { get; set; }        
+    }
+
+    /// <summary>
+    /// Names a service method for XML-RPC and says how it is offered.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    public class TAMethodAttribute : Attribute
+    {
+        /// <summary>
+        /// Name of the method as the XML-RPC client calls it.
+        /// </summary>
+        public string RemoteName { get; set; }
+
+        /// <summary>
+        /// Descriptive text of the method.
+        /// </summary>
+        public string Description { get; set; }
+
+        /// <summary>
+        /// Whether introspection lists the method.
+        /// </summary>
+        public bool AllowIntrospection { get; set; }
+
+        /// <summary>
+        /// Whether the method's calls are encrypted.
+        /// </summary>
+        public bool MethodEncryption { get; set; }
     }
 }

@@ -108,4 +108,22 @@ namespace CalroVex.XmlRpc.BaseInterface
         TAGET_VALUE = 0,
         TASET_VALUE = 1
     }
+
+    /// <summary>
+    /// Parameter of system_login.
+    /// </summary>
+    public struct TALoginStruct
+    {
+    }
+
+    /// <summary>
+    /// Reply of system_login.
+    /// </summary>
+    public struct TALoginReplyStruct
+    {
+        /// <summary>
+        /// Session ID that system_logout takes.
+        /// </summary>
+        public string sessionId;
+    }
 }
