@@ -649,13 +649,13 @@ namespace CalroVex.XmlRpc.Notify
 
                     if (byteCount > tempCount)
                     {
-                        // This branch is reached whenever byteCount exceeds the required size, so
-                        // both ID strings are read unconditionally even though the writer omits
-                        // empty ones.
+                        // Both ID strings are always written, an empty ID as an empty string.
                         machineID = reader.ReadString();
                         userID = reader.ReadString();
 
-                        if (byteCount - tempCount == 4)
+                        // The optional count holds two bytes per ID character beside the 4 bytes
+                        // of a message ID.
+                        if (byteCount - tempCount - (ulong)((machineID.Length + userID.Length) * 2) == 4)
                             messageID = reader.ReadUInt32();
                         else
                         {
@@ -756,12 +756,16 @@ namespace CalroVex.XmlRpc.Notify
                 // and the written length only agree for some strings.
                 byteWriter.Write(machineID);
             }
+            else
+                byteWriter.Write("");
 
             // UserID
             if (!(String.IsNullOrEmpty(userID)))
             {
                 byteWriter.Write(userID);
             }
+            else
+                byteWriter.Write("");
 
             // Message
             if (messageID != 0)
@@ -773,7 +777,7 @@ namespace CalroVex.XmlRpc.Notify
                 byteWriter.Write(message);
             }
             else
-                byteWriter.Write("");
+                byteWriter.Write(messageID);
 
             if (toFile)
                 byteWriter.Write(timeOffset); // Tool timeoffset from UTC in ticks

@@ -33,10 +33,15 @@ namespace CalroVex.XmlRpc.Tests
             Assert.Equal(expected.message ?? "", actual.message ?? "");
         }
 
-        [Fact]
-        public void EncodedRecordDecodesFieldForField()
+        [Theory]
+        [InlineData("Oven temperature high", 0u, "LAB-PC1", "operator")]
+        [InlineData("", 42u, "LAB-PC1", "operator")]
+        [InlineData("", 77u, "", "")]
+        [InlineData("Door open", 0u, "LAB-PC1", "")]
+        [InlineData("", 0u, "LAB-PC1", "operator")]
+        public void EncodedRecordDecodesFieldForField(string message, uint messageID, string machineID, string userID)
         {
-            NotifyRecord record = Record("Oven temperature high", 0, "LAB-PC1", "operator");
+            NotifyRecord record = Record(message, messageID, machineID, userID);
 
             NotifyData decoded = new NotifyData(record.SerializeDataToByteArray(false));
 
@@ -66,7 +71,7 @@ namespace CalroVex.XmlRpc.Tests
             string fileName = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + NotifyRecord.LifelineFileExtension);
             NotifyRecord first = Record("Oven temperature high", 0, "LAB-PC1", "operator");
             first.timeOffset = 123456;
-            NotifyRecord second = Record("Connection lost", 0, "LAB-PC2", "service");
+            NotifyRecord second = Record("", 42, "", "");
             second.timeOffset = -789;
             try
             {
