@@ -67,7 +67,7 @@ namespace CalroVex.XmlRpc.Notify
             senderID = Guid.Empty;
             ipAddress = 0;
             messageCounter = 0;
-            timeSent = (long)0;
+            timeSent = 0;
             checksum = 0;
             machineID = "";
             userID = "";
@@ -389,10 +389,10 @@ namespace CalroVex.XmlRpc.Notify
                     {
                         // Message
                         // Number of Unicode Characters
-                        machineIDSize = reader.ReadUInt32();                        
+                        uint uniCharacters = reader.ReadUInt32();
 
                         // Construct the UTF-16 message
-                        message = ReadUtf16Chars(reader, machineIDSize);
+                        message = ReadUtf16Chars(reader, uniCharacters);
                     }
                 }
 
@@ -514,10 +514,10 @@ namespace CalroVex.XmlRpc.Notify
                         else
                         {
                             // Number of Unicode Characters
-                            userIDSize = reader.ReadUInt32();
+                            uint uniCharacters = reader.ReadUInt32();
 
                             // Construct the UTF-16 message
-                            message = ReadUtf16Chars(reader, userIDSize);
+                            message = ReadUtf16Chars(reader, uniCharacters);
                         }
                     }
 
@@ -584,10 +584,10 @@ namespace CalroVex.XmlRpc.Notify
                         else
                         {
                             // Number of Unicode Characters
-                            userIDSize = reader.ReadUInt32();
+                            uint uniCharacters = reader.ReadUInt32();
 
                             // Construct the UTF-16 message
-                            message = ReadUtf16Chars(reader, userIDSize);
+                            message = ReadUtf16Chars(reader, uniCharacters);
                         }
                     }
 
@@ -697,7 +697,7 @@ namespace CalroVex.XmlRpc.Notify
                 returnValue = ReadVersionThreeData(reader, data, fromFile);
             else if (reportVersion == 4)
                 returnValue = ReadVersionFourData(reader, data, fromFile);
-            else if (reportVersion == 5)
+            else if (reportVersion == Version)
                 returnValue = ReadCurrentVersionData(reader, data, fromFile);
 
             // Type numbers from records older than version 4 are shifted up by one to match the
@@ -949,7 +949,7 @@ namespace CalroVex.XmlRpc.Notify
                     }
 
                 }
-                else if (reportVersion == 5)
+                else if (reportVersion == Version)
                 {
                     ulong byteCount = byteReader.ReadUInt64();
                     if (byteCount >= ByteCountRequiredMembers())
