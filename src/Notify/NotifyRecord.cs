@@ -156,7 +156,7 @@ namespace CalroVex.XmlRpc.Notify
             ipAddress = (uint)(b[3] << 24);
             ipAddress += (uint)(b[2] << 16);
             ipAddress += (uint)(b[1] << 8);
-            ipAddress += (uint)b[0];
+            ipAddress += b[0];
 
             // Each new record takes the next counter value, starting at 1.
             messageCounter = _instanceMessageCounter++;
@@ -168,8 +168,7 @@ namespace CalroVex.XmlRpc.Notify
         {
             System.DateTime theTime = System.DateTime.Now;
             // friendlyName is a composite format pattern such as the daily file names above.
-            string fileName = String.Format(friendlyName, portNumber, theTime.Month, theTime.Day, theTime.Year);
-            return fileName;
+            return String.Format(friendlyName, portNumber, theTime.Month, theTime.Day, theTime.Year);
         }
 
         /// <summary>
