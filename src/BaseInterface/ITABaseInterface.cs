@@ -79,14 +79,11 @@ namespace CalroVex.XmlRpc.BaseInterface
     }
 
     /// <summary>
-    /// States a procedure can be in.
+    /// States a procedure can be in. Numbers are sent as they stand over the remote calls, so the
+    /// values must not change.
     /// </summary>
     public enum ProcedureState
     {
-        /// <summary>
-        /// Numbers are sent as they stand over the remote calls, so the member spellings can change
-        /// but the values must not.
-        /// </summary>
         Unknown = 0,
         Offline = 1,
         Common_Procdeure_State_Idle = 2,

@@ -3,14 +3,11 @@ using System;
 namespace CalroVex.XmlRpc.BaseInterface
 {
     /// <summary>
-    /// Lists of CalroVex.XmlRpc.BaseInterface.changTypes changes that this collection can report.
+    /// Kinds of change that a list can report. The type decides which accessors work: Cleared has
+    /// no index, and only Add, Insert and Modified carry a value.
     /// </summary>
     public enum changTypes
     {
-        /// <summary>
-        /// The type decides which accessors work: Cleared has no index, and only Add, Insert and
-        /// Modified carry a value.
-        /// </summary>
         Add,
         Insert,
         Removed,
@@ -49,7 +46,7 @@ namespace CalroVex.XmlRpc.BaseInterface
         /// <summary>
         /// Public method for client code to query the data value.
         /// </summary>
-        /// <returns>The date value associated with this event instance or exception.</returns>
+        /// <returns>The data value associated with this event instance or exception.</returns>
         public object getEventValue()
         {
             // Removed and Cleared events throw here instead of returning null.
@@ -60,7 +57,7 @@ namespace CalroVex.XmlRpc.BaseInterface
         }
 
         /// <summary>
-        /// Public method that provie client code to query the index.
+        /// Public method for client code to query the index.
         /// </summary>
         /// <returns>The index value associated with this event instance or exception.</returns>
         public int getEventIndex()
@@ -73,7 +70,7 @@ namespace CalroVex.XmlRpc.BaseInterface
         }
 
         /// <summary>
-        /// Constructore a new IL_ListChangedArgs object.
+        /// Constructs a new TAListChangedArgs object.
         /// </summary>
         /// <param name="typ">The change type of the event.</param>
         /// <param name="ind">The change index of the event.</param>
@@ -85,7 +82,7 @@ namespace CalroVex.XmlRpc.BaseInterface
         }
 
         /// <summary>
-        /// Constructore a new IL_ListChangedArgs object.
+        /// Constructs a new TAListChangedArgs object.
         /// </summary>
         /// <param name="typ">The change type of the event.</param>
         /// <param name="o">The associated data value of the event.</param>
@@ -97,7 +94,7 @@ namespace CalroVex.XmlRpc.BaseInterface
         }
 
         /// <summary>
-        /// Constructore a new IL_ListChangedArgs object.
+        /// Constructs a new TAListChangedArgs object.
         /// </summary>
         /// <param name="typ">The change type of the event.</param>
         /// <param name="ind">The change index of the event.</param>

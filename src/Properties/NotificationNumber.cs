@@ -2,16 +2,14 @@ namespace CalroVex.XmlRpc.Properties
 {
     /// <summary>
     /// 4500-4549: Trios(10)
+    /// Numbers are fixed identifiers carried in records as notificationNumber, so existing values
+    /// must not be renumbered.
     /// </summary>
     [System.CLSCompliant(false)]
     public static class NotificationNumber
     {
         // TAGlobal 
         public const int NotifyThermalInstrumentBadXmlRpcFunctionNameOrParameterType = 4500;       // "XmlRpc call failed, certain XmlRpc function was called with bad parameters"
-        /// <summary>
-        /// Numbers are fixed identifiers carried in records as notificationNumber, so existing
-        /// values must not be renumbered; the class summary gives the range 4500-4549.
-        /// </summary>
         public const int NotifyThermalInstrumentResponseTimeout = 4501;                             //"Communication with an External Instrument has timed out. " + info1 
         public const int NotifyConnectionToInstrumentLost = 4502;                                   // "Connection to the instrument was lost"
         public const int NotifyDeserializeSequnceFileFailed = 4503;                                 // "Deserialize sequence file failed, invalid sequence file format."  
