@@ -220,9 +220,18 @@ namespace CalroVex.XmlRpc.Notify
         }
 
         /// <summary>
-        /// Counts two bytes per character for each string, plus 4 bytes for either the message ID
-        /// or the message text slot. For a 3-char machine ID, no user ID and message "ab": 6+4+4 =
-        /// 14.
+        /// Bytes counted for a string: two per character, or its UTF-8 length where that is
+        /// larger, so the UTF-8 string the writer puts down always fits.
+        /// </summary>
+        private static ulong ByteCountString(string text)
+        {
+            return (ulong)Math.Max(text.Length * 2, System.Text.Encoding.UTF8.GetByteCount(text));
+        }
+
+        /// <summary>
+        /// Counts two bytes per character for each string (more where its UTF-8 form is longer),
+        /// plus 4 bytes for either the message ID or the message text slot. For a 3-char machine
+        /// ID, no user ID and message "ab": 6+4+4 = 14.
         /// </summary>
         private ulong ByteCountOptionalMembers()
         {
@@ -230,11 +239,11 @@ namespace CalroVex.XmlRpc.Notify
 
             // machineID
             if (!String.IsNullOrEmpty(machineID))
-                returnValue += (ulong)(machineID.Length * 2);
+                returnValue += ByteCountString(machineID);
 
             // userID
             if (!(String.IsNullOrEmpty(userID)))
-                returnValue += (ulong)(userID.Length * 2);
+                returnValue += ByteCountString(userID);
 
             // A nonzero message ID takes precedence over text; the text is then not counted.
             if(messageID!=0)
@@ -242,7 +251,7 @@ namespace CalroVex.XmlRpc.Notify
             else if (!(String.IsNullOrEmpty(message)))
             {
                 returnValue += sizeof(uint);
-                returnValue += (ulong)(message.Length * 2);
+                returnValue += ByteCountString(message);
             }
             else
                 returnValue += sizeof(uint);
@@ -653,9 +662,9 @@ namespace CalroVex.XmlRpc.Notify
                         machineID = reader.ReadString();
                         userID = reader.ReadString();
 
-                        // The optional count holds two bytes per ID character beside the 4 bytes
-                        // of a message ID.
-                        if (byteCount - tempCount - (ulong)((machineID.Length + userID.Length) * 2) == 4)
+                        // The optional count holds the IDs' counted bytes beside the 4 bytes of a
+                        // message ID.
+                        if (byteCount - tempCount - ByteCountString(machineID) - ByteCountString(userID) == 4)
                             messageID = reader.ReadUInt32();
                         else
                         {
@@ -712,8 +721,8 @@ namespace CalroVex.XmlRpc.Notify
         // Convert the class to a memory stream (byte array)
         public byte[] SerializeDataToByteArray(bool toFile)
         {
-            // Size estimate assumes two bytes per character, so it reserves the fixed-size buffer
-            // the writer fills.
+            // The count allows each string two bytes per character, or its UTF-8 length where
+            // longer, so the fixed-size buffer holds all the writer puts down; any rest stays zero.
             byteCount = ByteCountRequiredMembers() + ByteCountOptionalMembers();
             if(toFile)
                 byteCount += sizeof(UInt64);
@@ -752,8 +761,8 @@ namespace CalroVex.XmlRpc.Notify
             // Machine ID
             if (!String.IsNullOrEmpty(machineID))
             {
-                // BinaryWriter writes a length prefix and UTF-8 bytes here, so the estimated size
-                // and the written length only agree for some strings.
+                // BinaryWriter writes a length prefix, which takes this ID's 4-byte slot, and the
+                // UTF-8 bytes here.
                 byteWriter.Write(machineID);
             }
             else

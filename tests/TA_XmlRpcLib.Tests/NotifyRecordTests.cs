@@ -39,6 +39,8 @@ namespace CalroVex.XmlRpc.Tests
         [InlineData("", 77u, "", "")]
         [InlineData("Door open", 0u, "LAB-PC1", "")]
         [InlineData("", 0u, "LAB-PC1", "operator")]
+        [InlineData("オーブンの温度が高すぎます", 0u, "実験室一号機", "操作員")]
+        [InlineData("", 42u, "実験室一号機", "操作員")]
         public void EncodedRecordDecodesFieldForField(string message, uint messageID, string machineID, string userID)
         {
             NotifyRecord record = Record(message, messageID, machineID, userID);
