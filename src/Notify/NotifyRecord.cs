@@ -120,8 +120,8 @@ namespace CalroVex.XmlRpc.Notify
         }
 
         /// <summary>
-        /// Shared across all instances and incremented without locking, so counters from concurrent
-        /// threads can repeat or be skipped.
+        /// Shared across all instances and incremented atomically, so records built on concurrent
+        /// threads still get distinct counters.
         /// </summary>
         static ulong _instanceMessageCounter = 1;
 
@@ -159,7 +159,7 @@ namespace CalroVex.XmlRpc.Notify
             ipAddress += b[0];
 
             // Each new record takes the next counter value, starting at 1.
-            messageCounter = _instanceMessageCounter++;
+            messageCounter = System.Threading.Interlocked.Increment(ref _instanceMessageCounter) - 1;
         }
         #endregion
 
