@@ -49,7 +49,7 @@ namespace CalroVex.XmlRpc.Notify
         /// <summary>
         /// String representation of timeSent
         /// </summary>
-        public string TimeSentString => new DateTime(timeSent).ToString("yy-MM-dd") + " " + new DateTime(timeSent).ToString("hh:mm:ss.fff");
+        public string TimeSentString => new DateTime(timeSent).ToString("yy-MM-dd") + " " + new DateTime(timeSent).ToString("HH:mm:ss.fff");
         #endregion
 
         #region Textual Information
