@@ -676,9 +676,15 @@ namespace CalroVex.XmlRpc.Notify
                         timeOffset = reader.ReadInt64();
                     // Get the computed checksum
                     checksum = reader.ReadUInt32();
-                    // No checksum comparison is done for this version; any record that parses is
-                    // reported as read.
-                    returnValue = true;
+
+                    // The writer sums the record while this checksum slot is still zero, so the slot
+                    // is cleared again before the sum is compared.
+                    byte[] summedData = (byte[])data.Clone();
+                    Array.Clear(summedData, (int)reader.BaseStream.Position - sizeof(uint), sizeof(uint));
+                    uint computedChecksum = ComputeChecksum(summedData, (ulong)data.Length - 4);
+                    System.Diagnostics.Debug.Assert(checksum == computedChecksum);
+                    if (checksum == computedChecksum)
+                        returnValue = true;
                 }
             }
             catch (Exception ex)
