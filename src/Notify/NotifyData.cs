@@ -700,20 +700,28 @@ namespace CalroVex.XmlRpc.Notify
         {
             bool returnValue = false;
 
-            // The first byte picks the layout; an unknown version leaves the result false.
+            // The first byte picks the layout; an unknown version, or data that ends before its
+            // fields do, leaves the result false.
             System.IO.MemoryStream dataStream = new System.IO.MemoryStream(data);
             System.IO.BinaryReader reader = new System.IO.BinaryReader(dataStream);
-            byte reportVersion = reader.ReadByte();
-            if (reportVersion == 1)
-                returnValue = ReadVersionOneData(reader, data, fromFile);
-            else if (reportVersion == 2)
-                returnValue = ReadVersionTwoData(reader, data, fromFile);
-            else if (reportVersion == 3)
-                returnValue = ReadVersionThreeData(reader, data, fromFile);
-            else if (reportVersion == 4)
-                returnValue = ReadVersionFourData(reader, data, fromFile);
-            else if (reportVersion == Version)
-                returnValue = ReadCurrentVersionData(reader, data, fromFile);
+            byte reportVersion = 0;
+            try
+            {
+                reportVersion = reader.ReadByte();
+                if (reportVersion == 1)
+                    returnValue = ReadVersionOneData(reader, data, fromFile);
+                else if (reportVersion == 2)
+                    returnValue = ReadVersionTwoData(reader, data, fromFile);
+                else if (reportVersion == 3)
+                    returnValue = ReadVersionThreeData(reader, data, fromFile);
+                else if (reportVersion == 4)
+                    returnValue = ReadVersionFourData(reader, data, fromFile);
+                else if (reportVersion == Version)
+                    returnValue = ReadCurrentVersionData(reader, data, fromFile);
+            }
+            catch (System.IO.EndOfStreamException)
+            {
+            }
 
             // Type numbers from records older than version 4 are shifted up by one to match the
             // current numbering.
