@@ -824,7 +824,7 @@ namespace CalroVex.XmlRpc.Notify
             try
             {
                 // Create a UDP client
-                UdpClient sendClient = new UdpClient();
+                using UdpClient sendClient = new UdpClient();
 
                 // Create the end point
                 IPEndPoint sendEndPoint = new IPEndPoint(toAddress, port);
